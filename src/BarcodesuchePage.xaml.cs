@@ -1,0 +1,50 @@
+using InventoryMobil.ViewModel;
+using BarcodeScanning;
+using CommunityToolkit.Maui.Core;
+
+namespace InventoryMobil;
+
+public partial class BarcodesuchePage : ContentPage
+{
+	private readonly BarcodesucheViewModel myViewModel;
+	public BarcodesuchePage(BarcodesucheViewModel vm)
+	{
+		InitializeComponent();
+		BindingContext = vm;
+		myViewModel = vm;
+	}
+
+
+	protected override void OnNavigatedTo(NavigatedToEventArgs args)
+	{
+        base.OnNavigatedTo(args);
+		myViewModel.IsDetecting = true;
+    }
+
+
+
+
+    async Task GoBack(String scanresult)
+    {
+    }
+
+    private void CameraView_OnDetectionFinished(object? sender, OnDetectionFinishedEventArg e)
+    {
+        if (e.BarcodeResults.Count > 0)
+        {
+            foreach (var barcode in e.BarcodeResults)
+            {
+                // Only the first detected barcode starts a search; the break skips any others in
+                // the same frame.
+                myViewModel.StarteSuche(barcode.DisplayValue);
+
+                break;
+            }
+
+            // Turning detection off disables the camera via the CameraEnabled binding, so the
+            // search runs once per scan; OnNavigatedTo turns it back on.
+            myViewModel.IsDetecting = false;
+            
+        }
+    }
+}

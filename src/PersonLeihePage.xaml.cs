@@ -1,0 +1,104 @@
+using InventoryMobil.ViewModel;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+
+namespace InventoryMobil;
+
+public partial class PersonLeihePage : ContentPage
+{
+    private sealed partial class bt
+    {
+        /// <summary>
+        /// Each call builds a fresh view tree, so rows never share view instances.
+        /// </summary>
+        internal object LoadDataTemplate()
+        {
+            var swipeView = new SwipeView
+            {
+                Padding = new Thickness(2d, 2d)
+            };
+
+            var ausleihenItem = new SwipeItem
+            {
+                Text = "ausleihen",
+                BackgroundColor = Colors.LightGreen
+            };
+            // The row's own binding context is the scanned copy, so the command is looked up on
+            // the nearest ancestor whose binding context is a PersonLeiheViewModel. "." then
+            // passes the copy itself as the parameter.
+            ausleihenItem.SetBinding(MenuItem.CommandProperty,
+                new Binding("ItemAusleihenCommand",
+                    source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(PersonLeiheViewModel))));
+            ausleihenItem.SetBinding(MenuItem.CommandParameterProperty, new Binding("."));
+            // RightItems are revealed by swiping left, and LeftItems by swiping right.
+            swipeView.RightItems = new SwipeItems { ausleihenItem };
+
+            var entfernenItem = new SwipeItem
+            {
+                Text = "weg",
+                BackgroundColor = new Color(1f, 0.7490196f, 0.7921569f, 1f)
+            };
+            // This uses the same ancestor lookup and parameter as the lend item.
+            entfernenItem.SetBinding(MenuItem.CommandProperty,
+                new Binding("AusScanlisteEntfernenCommand",
+                    source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(PersonLeiheViewModel))));
+            entfernenItem.SetBinding(MenuItem.CommandParameterProperty, new Binding("."));
+            swipeView.LeftItems = new SwipeItems { entfernenItem };
+
+            var border = new Border
+            {
+                Stroke = Brush.Black,
+                StrokeThickness = 2d
+            };
+
+            var contentLayout = new StackLayout
+            {
+                Orientation = StackOrientation.Vertical,
+                Spacing = 2d,
+                Margin = new Thickness(4d, 0d, 4d, 0d)
+            };
+
+            var idLayout = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                BackgroundColor = new Color(0.84313726f, 0.8784314f, 0.9764706f, 1f)
+            };
+            idLayout.Children.Add(new Label { Text = "Id: ", FontSize = 12d });
+            var idLabel = new Label { FontSize = 12d };
+            // Binding paths are plain strings and are not checked when compiling. If the item
+            // property is renamed, the label stays empty and no error is raised.
+            idLabel.SetBinding(Label.TextProperty, "IdExemplar");
+            idLayout.Children.Add(idLabel);
+            contentLayout.Children.Add(idLayout);
+
+            var titelLabel = new Label
+            {
+                FontSize = 18d,
+                FontAttributes = FontAttributes.Bold,
+                BackgroundColor = new Color(0.87058824f, 0.9019608f, 0.98039216f, 1f)
+            };
+            titelLabel.SetBinding(Label.TextProperty, "Titel");
+            contentLayout.Children.Add(titelLabel);
+
+            var isbnLayout = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                BackgroundColor = new Color(0.84313726f, 0.8784314f, 0.9764706f, 1f)
+            };
+            isbnLayout.Children.Add(new Label { Text = "ISBN: ", FontSize = 14d });
+            var isbnLabel = new Label { FontSize = 14d };
+            isbnLabel.SetBinding(Label.TextProperty, "ISBN");
+            isbnLayout.Children.Add(isbnLabel);
+            contentLayout.Children.Add(isbnLayout);
+
+            border.Content = contentLayout;
+
+            var grid = new Grid();
+            grid.Children.Add(border);
+
+            swipeView.Content = grid;
+            return swipeView;
+        }
+    }
+}

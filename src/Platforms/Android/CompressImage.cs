@@ -1,0 +1,8 @@
+namespace InventoryMobil.Platforms.Android;
+
+/// <summary>
+/// Holds no members yet.
+/// </summary>
+public class CompressImage
+{
+}

@@ -1,0 +1,8 @@
+namespace InventoryMobil
+{
+
+
+    public class Resource : _Microsoft.Android.Resource.Designer.ResourceConstant
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using CommunityToolkit.Mvvm.ComponentModel;
+
+namespace InventoryMobil.ViewModel
+{
+  public class HilfeViewModel : ObservableObject
+  {
+    public HilfeViewModel()
+    {
+
+    }
+  }
+}
