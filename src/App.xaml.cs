@@ -1,8 +1,3 @@
-using InventoryMobil.Models;
-using InventoryMobil.Models.AusAdminInventoryMitarbeiterVerwaltung;
-using InventoryMobil.Models.AusAdminInventoryMitarbeiterVerwaltung.Auth;
-using InventoryMobil.Resources.Services;
-using InventoryMobil.Services;
 using RestSharp;
 using System.Text.Json;
 

@@ -1,5 +1,3 @@
-using InventoryMobil.ViewsMitarbeiter;
-using InventoryMobil.ViewsPerson;
 using static InventoryMobil.MainPage;
 
 namespace InventoryMobil

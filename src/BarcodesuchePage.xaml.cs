@@ -1,6 +1,5 @@
 using InventoryMobil.ViewModel;
 using BarcodeScanning;
-using CommunityToolkit.Maui.Core;
 
 namespace InventoryMobil;
 

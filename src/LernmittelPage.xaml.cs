@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using CommunityToolkit.Maui.Views;
 using InventoryMobil.ViewModel;
 
 namespace InventoryMobil;

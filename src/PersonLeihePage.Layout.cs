@@ -221,7 +221,7 @@ namespace InventoryMobil
             Grid.SetColumnSpan(leiheList, 2);
             leiheList.SetBinding(SelectableItemsView.SelectedItemProperty, "AktuellesExemplar");
             leiheList.SetBinding(ItemsView.ItemsSourceProperty, "ListaktuelleLeihe");
-            leiheList.ItemTemplate = new DataTemplate(CreateLeiheItemView);
+            ExemplarListe = leiheList;
 
             refreshView.Content = leiheList;
             grid.Children.Add(refreshView);

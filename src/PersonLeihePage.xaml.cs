@@ -7,6 +7,12 @@ namespace InventoryMobil;
 
 public partial class PersonLeihePage : ContentPage
 {
+    // Von InitializeComponent gesetzt; die Vorlage der aktuellen Leihen gibt der Konstruktor.
+    private ActivityIndicator aiSave;
+    private CollectionView ExemplarListe;
+
+    private static object CreateScanItemView() => new bt().LoadDataTemplate();
+
     private sealed partial class bt
     {
         /// <summary>

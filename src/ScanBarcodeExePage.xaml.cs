@@ -1,14 +1,10 @@
-using Android.Graphics.Pdf.Models;
-using Android.Provider;
-using Android.Speech;
-using AndroidX.Activity.Result;
 using BarcodeScanning;
 using Microsoft.Maui.Platform;
 using Microsoft.Maui.Storage;
 using Newtonsoft.Json;
 using System;
 using System.Text.Json;
-using static InventoryMobil.ViewModel.MainPageViewModel;
+using static InventoryMobil.ViewModel.MainViewModel;
 
 namespace InventoryMobil;
 

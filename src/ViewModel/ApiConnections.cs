@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using System.Threading;
 using System.Threading.Tasks;
-using CommunityToolkit.Maui.Core.Extensions;
 using Microsoft.Maui.Graphics;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,8 +1,6 @@
 using System.Net.Http;
 
 using System.Security.Cryptography;
-using CommunityToolkit.Maui.ApplicationModel;
-using CommunityToolkit.Maui.Storage;
 
 using Microsoft.Maui.Controls.Shapes;
 using Newtonsoft.Json;

@@ -12,7 +12,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
-using InventoryMobil.Model;
 namespace InventoryMobil.ViewModel
 {
     public partial class PersonenViewModel : ObservableObject

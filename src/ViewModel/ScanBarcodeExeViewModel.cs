@@ -72,9 +72,9 @@ public partial class ScanBarcodeExeViewModel : ObservableObject
         // Counted before the duplicate check, so a repeated code still needs its own resolved
         // lookup before finishing is allowed.
         barcodeDataCounter++;
-        if (Scanresultlist?.Any(s => s.Titel == resultScaning) == false)
+        if (scanresultlist?.Any(s => s.Titel == resultScaning) == false)
         {
-            Scanresultlist?.Add(new Exemplar() { Titel = resultScaning });
+            scanresultlist?.Add(new Exemplar() { Titel = resultScaning });
         }
         // Waits for the running lookup to clear the flag, blocking the calling thread in 500 ms
         // steps.

@@ -53,7 +53,7 @@ public partial class ScanBarcodePersonViewModel : ObservableObject
         }
         // The copy to lend comes from the query property set when this page was opened, not from
         // the scan.
-        RequestApi(new Exemplar() { IdExemplar = ToLeihExemplar.IdExemplar });
+        RequestApi(new Exemplar() { IdExemplar = toLeihExemplar.IdExemplar });
         isDetecting = false;
         Transactionaktiv = false;
     }
@@ -74,7 +74,7 @@ public partial class ScanBarcodePersonViewModel : ObservableObject
                 {
                     exempl.IdLeihnehmer = personLeiher.Id;
                     exempl.personArt = PersonArt.Schueler;
-                    string result = await ApiConnections.SetApiAusleiheRueck(exempl);
+                    await ApiConnections.SetApiAusleiheRueck(exempl);
                     // Cleared before navigating so the flag is not left set if navigation throws.
                     Transactionaktiv = false;
                     Dictionary<string, object> data = new();

@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using InventoryMobil.Views;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

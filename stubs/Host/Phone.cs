@@ -1,0 +1,127 @@
+// Stand-in for the phone that InventoryMobil runs on: it does the platform's part of the start
+// (main thread, storage, photo camera, the app's window) and no more.
+using System.Reflection;
+using InventoryMobil;
+using Microsoft.Maui.Dispatching;
+using Microsoft.Maui.Media;
+using Microsoft.Maui.Storage;
+
+namespace PhoneHost;
+
+public sealed class Phone
+{
+    public const string DefaultServer = "http://127.0.0.1:7178/api/";
+
+    public MauiApp App { get; }
+    public Window Window { get; }
+    public Shell Shell => (Shell)Window.Page!;
+    public PhoneCamera Camera { get; } = new();
+
+    Phone(MauiApp app, Window window)
+    {
+        App = app;
+        Window = window;
+    }
+
+    /// <summary>
+    /// Starts the app as the platform does, with the phone's storage pointing it at
+    /// <paramref name="server"/>, and shows the Shell's first page.
+    /// </summary>
+    public static Phone Start(string server = DefaultServer)
+    {
+        DispatcherProvider.SetCurrent(new CallerDispatcherProvider());
+        var storage = new MemoryPreferences();
+        storage.Set("myCS", server, null);
+        SetPlatformPart(typeof(Preferences), storage);
+
+        var mauiApp = MauiProgram.CreateMauiApp();
+        var app = mauiApp.Services.GetRequiredService<IApplication>();
+        var window = (Window)app.CreateWindow(null);
+        window.Handler = new WindowHandler(window, new MauiContext(mauiApp.Services));
+        var phone = new Phone(mauiApp, window);
+        SetPlatformPart(typeof(MediaPicker), phone.Camera);
+
+        var shellContent = phone.Shell.CurrentItem.CurrentItem.CurrentItem;
+        var page = ((IShellContentController)shellContent).GetOrCreateContent();
+        ((IPageController)page).SendAppearing();
+        return phone;
+    }
+
+    // The platform hands MAUI its storage and camera through internal setters.
+    static void SetPlatformPart(Type owner, object part) =>
+        owner.GetMethod("SetDefault", BindingFlags.Static | BindingFlags.NonPublic)!.Invoke(null, [part]);
+
+    sealed class CallerDispatcherProvider : IDispatcherProvider
+    {
+        readonly CallerDispatcher dispatcher = new();
+        public IDispatcher GetForCurrentThread() => dispatcher;
+    }
+
+    /// <summary>The phone's main thread: work runs on the caller.</summary>
+    sealed class CallerDispatcher : IDispatcher
+    {
+        public bool IsDispatchRequired => false;
+
+        public bool Dispatch(Action action)
+        {
+            action();
+            return true;
+        }
+
+        public bool DispatchDelayed(TimeSpan delay, Action action)
+        {
+            Task.Delay(delay).ContinueWith(_ => action());
+            return true;
+        }
+
+        public IDispatcherTimer CreateTimer() => throw new NotSupportedException("The phone stand-in has no timers.");
+    }
+
+    /// <summary>The window's place on the screen: it only carries the app's services.</summary>
+    sealed class WindowHandler(IElement window, IMauiContext context) : IElementHandler
+    {
+        public object PlatformView => this;
+        public IElement VirtualView { get; private set; } = window;
+        public IMauiContext MauiContext { get; private set; } = context;
+        public void SetMauiContext(IMauiContext mauiContext) => MauiContext = mauiContext;
+        public void SetVirtualView(IElement view) => VirtualView = view;
+        public void UpdateValue(string property) { }
+        public void Invoke(string command, object? args) { }
+        public void DisconnectHandler() { }
+    }
+
+    /// <summary>The phone's storage, kept in memory for as long as the app runs.</summary>
+    sealed class MemoryPreferences : IPreferences
+    {
+        readonly Dictionary<string, object?> values = [];
+
+        static string Key(string key, string? sharedName) => sharedName + "/" + key;
+        public bool ContainsKey(string key, string? sharedName) => values.ContainsKey(Key(key, sharedName));
+        public void Remove(string key, string? sharedName) => values.Remove(Key(key, sharedName));
+        public void Clear(string? sharedName) => values.Clear();
+        public void Set<T>(string key, T value, string? sharedName) => values[Key(key, sharedName)] = value;
+        public T Get<T>(string key, T defaultValue, string? sharedName) =>
+            values.TryGetValue(Key(key, sharedName), out var value) ? (T)value! : defaultValue;
+    }
+}
+
+/// <summary>The phone's photo camera: it returns the file that was put in front of it.</summary>
+public sealed class PhoneCamera : IMediaPicker
+{
+    public string? NextPhoto { get; set; }
+
+    public bool IsCaptureSupported => true;
+
+    public Task<FileResult?> CapturePhotoAsync(MediaPickerOptions? options = null)
+    {
+        var photo = NextPhoto is null ? null : new FileResult(Path.GetFullPath(NextPhoto));
+        NextPhoto = null;
+        return Task.FromResult(photo);
+    }
+
+    public Task<FileResult?> PickPhotoAsync(MediaPickerOptions? options = null) => throw new NotSupportedException();
+    public Task<List<FileResult>> PickPhotosAsync(MediaPickerOptions? options = null) => throw new NotSupportedException();
+    public Task<FileResult?> PickVideoAsync(MediaPickerOptions? options = null) => throw new NotSupportedException();
+    public Task<List<FileResult>> PickVideosAsync(MediaPickerOptions? options = null) => throw new NotSupportedException();
+    public Task<FileResult?> CaptureVideoAsync(MediaPickerOptions? options = null) => throw new NotSupportedException();
+}
