@@ -17,8 +17,9 @@ public static class InventoryServer
         var builder = WebApplication.CreateSlimBuilder();
         builder.WebHost.UseUrls(url);
         builder.Logging.ClearProviders();
-        var app = builder.Build();
         var data = Inventory.Load(seedFile);
+        builder.Services.AddSingleton(data);
+        var app = builder.Build();
         var hashes = new RequestHash();
 
         app.Use(async (context, next) =>
