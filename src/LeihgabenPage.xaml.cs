@@ -92,4 +92,10 @@ public partial class PersonLeihePage : ContentPage
         });
 
     }
+
+    protected override void OnNavigatedTo(NavigatedToEventArgs args)
+    {
+        base.OnNavigatedTo(args);
+        _ = ((PersonLeiheViewModel)BindingContext).AktualisiereMich();
+    }
 }

@@ -101,10 +101,11 @@ namespace InventoryMobil.ViewModel
             {
                 // TimeSpan.FromSeconds throws OverflowException for very large values, and the
                 // shared client throws for zero or a negative value; neither is caught here.
-                // Changing Timeout after the client has sent its first request also throws.
+                // A client's Timeout can't change once it has sent a request, so a new shared
+                // client takes the timeout.
                 TimeSpan timeout = TimeSpan.FromSeconds(timeoutValue);
 
-                client.Timeout = timeout;
+                client = new HttpClient(handler, false) { Timeout = timeout };
                 return true;
             }
             else

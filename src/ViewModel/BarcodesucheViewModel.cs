@@ -44,7 +44,7 @@ namespace InventoryMobil.ViewModel
                     {
                         var navigationParameter = new Dictionary<string, object>
                         {
-                                { "lehrmittel", mauiLernmittel }
+                                { "lehrmittel", ApiHelper.MappingLernmittel(mauiLernmittel) }
                         };
                         await Shell.Current.GoToAsync("BuchPage?id=lehrmittel", true, navigationParameter);
                     }

@@ -66,9 +66,9 @@ namespace InventoryMobil.ViewModel
 
             try
             {
-                // Reloads only when no person is loaded yet or navigation passed a different
-                // person. Otherwise the list cleared above stays empty.
-                if(aktuellePerson == null || aktuellePerson.Id != AktuellePersonTmp?.Id)
+                // Reloads the loans of the person passed by navigation, else of the one already
+                // loaded, so a refresh fills the list cleared above again.
+                if(aktuellePerson != null || AktuellePersonTmp != null)
                 {
                     if (AktuellePersonTmp != null)
                     {
