@@ -15,4 +15,11 @@ public partial class ExemplarePage : ContentPage
         // The injected view model is the binding source for every binding on this page.
         BindingContext = viewmodel;
     }
+
+    protected override void OnNavigatedTo(NavigatedToEventArgs args)
+    {
+        base.OnNavigatedTo(args);
+        // Die Exemplare laden, sobald die Seite geöffnet wird.
+        _ = ((ExemplareViewModel)BindingContext).RefreshLm();
+    }
 }

@@ -55,7 +55,8 @@ public sealed class Screen(Phone phone)
             case "quit":
                 return false;
             case "back":
-                await Shell.Current.GoToAsync("..");
+                // The phone's back button.
+                await Shell.Current.Navigation.PopAsync();
                 break;
             case "type" when parts.Length >= 2 && int.TryParse(parts[1], out int n) && entries.TryGetValue(n, out var entry):
                 entry.Text = parts.Length == 3 ? parts[2] : string.Empty;
@@ -142,11 +143,11 @@ public sealed class Screen(Phone phone)
                 ShowRows(list, depth);
                 return;
             case SwipeView swipe:
-                if (taps != null)
-                    Line(depth, taps);
+                // The row first, then what a swipe on it offers.
+                Show(swipe.Content, depth);
                 foreach (var item in swipe.LeftItems.Concat(swipe.RightItems).OfType<MenuItem>())
                     Line(depth, $"{Number(() => ((IMenuItemController)item).Activate())} swipe <{item.Text}>");
-                break;
+                return;
             default:
                 if (taps != null)
                     Line(depth, taps);
