@@ -31,6 +31,11 @@ public partial class BarcodesuchePage : ContentPage
     {
         if (e.BarcodeResults.Count > 0)
         {
+            // Turning detection off before the search disables the camera via the CameraEnabled
+            // binding, so the search runs once per scan; a search that finds nothing and
+            // OnNavigatedTo turn it back on.
+            myViewModel.IsDetecting = false;
+
             foreach (var barcode in e.BarcodeResults)
             {
                 // Only the first detected barcode starts a search; the break skips any others in
@@ -39,10 +44,6 @@ public partial class BarcodesuchePage : ContentPage
 
                 break;
             }
-
-            // Turning detection off disables the camera via the CameraEnabled binding, so the
-            // search runs once per scan; OnNavigatedTo turns it back on.
-            myViewModel.IsDetecting = false;
             
         }
     }

@@ -69,5 +69,15 @@ public sealed class AppRun : IAsyncDisposable
         return Regex.Match(line, @"^\s*(\d+)").Groups[1].Value;
     }
 
+    /// <summary>The number on the last line holding <paramref name="label"/> before the line holding <paramref name="text"/>, e.g. a row's tap target.</summary>
+    public string NumberBefore(string label, string text)
+    {
+        var lines = Text.Split('\n');
+        int end = Array.FindIndex(lines, l => l.Contains(text));
+        var line = lines.Take(Math.Max(end, 0)).LastOrDefault(l => l.Contains(label))
+            ?? throw new Xunit.Sdk.XunitException($"no '{label}' before '{text}' on the screen:\n{Text}");
+        return Regex.Match(line, @"^\s*(\d+)").Groups[1].Value;
+    }
+
     public async ValueTask DisposeAsync() => await Server.DisposeAsync();
 }

@@ -44,7 +44,7 @@ public class RepairedJobsTests
     }
 
     [Fact]
-    public async Task Choosing_a_class_lists_its_pupils()
+    public async Task Choosing_a_class_lists_its_pupils_and_a_pupil_opens_the_loans()
     {
         await using var run = await AppRun.StartWithSchuljahr();
         await run.Touch("<Personen>");
@@ -54,6 +54,11 @@ public class RepairedJobsTests
         Assert.Contains("Schüler der Klasse 5a", run.Text);
         Assert.Contains("Maier", run.Text);
         Assert.Contains("Yilmaz", run.Text);
+
+        await run.Do(run.NumberBefore("tap:", "Yilmaz"));
+        Assert.IsType<PersonLeihePage>(Shell.Current.CurrentPage);
+        Assert.Contains("Elif", run.Text);
+        Assert.Contains("Keine Exemplare ausgeliehen.", run.Text);
     }
 
     [Fact]
