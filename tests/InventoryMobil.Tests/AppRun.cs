@@ -34,7 +34,9 @@ public sealed class AppRun : IAsyncDisposable
         var server = InventoryServer.Create("http://127.0.0.1:0", InventoryServer.SeedFile);
         await server.StartAsync();
         var run = new AppRun(server, Phone.Start(InventoryServer.Address(server) + "/api/"));
-        run.Text = await run.Screen.Settle();
+        // The first request of a run may take longer than the screen's quiet moment.
+        for (int i = 0; i < 10 && !run.Text.Contains("<Verbindung hergestellt>"); i++)
+            run.Text = await run.Screen.Settle();
         return run;
     }
 
