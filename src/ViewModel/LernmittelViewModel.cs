@@ -172,9 +172,10 @@ namespace InventoryMobil.ViewModel
           }
           else
           {
-            // Parsing uses the device culture, and a non-numeric price throws into RefreshLm's
+            // Parsing uses the device culture and also reads a price as shown ("12,50 €"), which
+            // an edited Lernmittel posts back; a non-numeric price throws into RefreshLm's
             // catch. Formatting uses de-DE, so 12.5 shows as "12,50 €".
-            decimal preis = decimal.Parse(item.preis);
+            decimal preis = decimal.Parse(item.preis, System.Globalization.NumberStyles.Currency);
             string currency = string.Format(new System.Globalization.CultureInfo("de-DE"), "{0:C}", preis);
             tmp.preis = currency;
           }

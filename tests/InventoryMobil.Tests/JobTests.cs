@@ -105,6 +105,11 @@ public class JobTests
         var saved = run.Data.Lernmittel.Single(l => l.Id == "LM0002");
         Assert.Equal("9783060000094", saved.Isbn);
         Assert.Equal(bytes, saved.Coverlernmittel);
+
+        // The list read anew holds the edited Lernmittel with the price it posted back.
+        await run.Touch("pull to refresh");
+        Assert.Contains("18,95 €", run.Text);
+        Assert.Contains("Mathematik 5", run.Text);
     }
 
     [Fact]
