@@ -96,9 +96,11 @@ public sealed class Screen(Phone phone)
         return last;
     }
 
+    int Next => touches.Count + entries.Count + rows.Count + 1;
+
     int Number(Action touch)
     {
-        int n = touches.Count + entries.Count + rows.Count + 1;
+        int n = Next;
         touches[n] = touch;
         return n;
     }
@@ -116,7 +118,7 @@ public sealed class Screen(Phone phone)
                 Line(depth, (taps ?? "") + (label.Text ?? label.FormattedText!.ToString()));
                 return;
             case Entry entry:
-                int e = touches.Count + entries.Count + rows.Count + 1;
+                int e = Next;
                 entries[e] = entry;
                 Line(depth, $"{e} entry [{entry.Placeholder}]: {entry.Text}");
                 return;
@@ -177,7 +179,7 @@ public sealed class Screen(Phone phone)
             row.Parent = list;
             if (list is SelectableItemsView { SelectionMode: not SelectionMode.None } selectable)
             {
-                int n = touches.Count + entries.Count + rows.Count + 1;
+                int n = Next;
                 rows[n] = (selectable, item);
                 Line(depth + 1, $"{n} row{(Equals(selectable.SelectedItem, item) ? " (selected)" : "")}:");
             }
