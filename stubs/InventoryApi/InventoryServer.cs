@@ -29,14 +29,16 @@ public static class InventoryServer
         });
 
         // GET …/{id}:{hash}: answered only when the hash fits the divisor of its identity.
-        IResult Hashed(string key, Func<string, object?> answer)
+        IResult Checked(string key, Func<string, IResult> answer)
         {
             int colon = key.IndexOf(':');
             if (colon < 0 || !hashes.Fits(key[(colon + 1)..]))
                 return Results.Unauthorized();
             lock (data)
-                return Results.Json(answer(key[..colon]));
+                return answer(key[..colon]);
         }
+
+        IResult Hashed(string key, Func<string, object?> answer) => Checked(key, id => Results.Json(answer(id)));
 
         // POST bodies carry hash = "1:" + mask.
         IResult Posted(string? hash, Action change)
@@ -99,14 +101,8 @@ public static class InventoryServer
         }));
         api.MapPost("/InvExemplareBarcode", (Exemplar copy) => Posted(copy.Hash, () => data.Lend(copy.IdExemplar, copy.IdLeihnehmer)));
 
-        api.MapGet("/InvSuche/{key}", (string key) =>
-        {
-            int colon = key.IndexOf(':');
-            if (colon < 0 || !key.StartsWith("Barc_") || !hashes.Fits(key[(colon + 1)..]))
-                return Results.Unauthorized();
-            lock (data)
-                return Results.Text(data.Search(key[5..colon]));
-        });
+        api.MapGet("/InvSuche/{key}", (string key) => Checked(key, code =>
+            code.StartsWith("Barc_") ? Results.Text(data.Search(code[5..])) : Results.Unauthorized()));
 
         return app;
     }
