@@ -131,7 +131,7 @@ namespace InventoryMobil.ViewModel
                 // Daten vom Server anfordern
                 string connectionresponse = await client.GetStringAsync(new Uri(connectionString + "InvImage/" + connectionCryptDivisor));
                 // Any body that parses to a non-null lmPicture counts as a working connection; a
-                // failure leaves ConnectionEstablished at its earlier value.
+                // failed check clears ConnectionEstablished.
                 if (JsonConvert.DeserializeObject<lmPicture>(connectionresponse) != null)
                 {
                     ConnectionEstablished = true;
@@ -143,6 +143,7 @@ namespace InventoryMobil.ViewModel
                 connectionerror = ex.Message;
             }
 
+            ConnectionEstablished = false;
             return false;
         }
 

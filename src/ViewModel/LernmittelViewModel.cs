@@ -42,9 +42,12 @@ namespace InventoryMobil.ViewModel
       try
       {
         IsRefreshing = true;
-        // The list is cleared before the fetch, so it stays empty if the call throws.
+        // The list is cleared only once the fetch has returned, just before it is filled, so
+        // refreshes started together (one per live list page) leave each Lernmittel once; if the
+        // call throws, the list keeps what it showed.
+        List<Lernmittel> lernmittel = await ApiConnections.GetApiLernmittel();
         Listlm.Clear();
-        SetApiData(await ApiConnections.GetApiLernmittel());
+        SetApiData(lernmittel);
       }
       catch (Exception ex)
       {
@@ -165,8 +168,8 @@ namespace InventoryMobil.ViewModel
           tmp.id = item.id;
           tmp.bemerkung = item.bemerkung;
           tmp.autor = item.autor;
-          // A missing or zero price is shown as "0,00 €".
-          if(item.preis == null || item.preis == "0" || item.preis == "0,00")
+          // A missing, empty or zero price is shown as "0,00 €".
+          if(String.IsNullOrEmpty(item.preis) || item.preis == "0" || item.preis == "0,00")
           {
             tmp.preis = $"0,00 €"; 
           }

@@ -1,5 +1,6 @@
 // Stand-in for the phone that InventoryMobil runs on: it does the platform's part of the start
 // (main thread, storage, photo camera, the app's window) and no more.
+using System.Collections.Concurrent;
 using System.Reflection;
 using InventoryMobil;
 using Microsoft.Maui.Dispatching;
@@ -29,52 +30,90 @@ public sealed class Phone
     /// </summary>
     public static Phone Start(string server = DefaultServer)
     {
-        DispatcherProvider.SetCurrent(new CallerDispatcherProvider());
-        var storage = new MemoryPreferences();
-        storage.Set("myCS", server, null);
-        SetPlatformPart(typeof(Preferences), storage);
+        var mainThread = new MainThread();
+        DispatcherProvider.SetCurrent(new MainThreadProvider(mainThread));
+        return mainThread.Run(() =>
+        {
+            var storage = new MemoryPreferences();
+            storage.Set("myCS", server, null);
+            SetPlatformPart(typeof(Preferences), storage);
 
-        var mauiApp = MauiProgram.CreateMauiApp();
-        var app = mauiApp.Services.GetRequiredService<IApplication>();
-        var window = (Window)app.CreateWindow(null);
-        window.Handler = new WindowHandler(window, new MauiContext(mauiApp.Services));
-        var phone = new Phone(mauiApp, window);
-        SetPlatformPart(typeof(MediaPicker), phone.Camera);
+            var mauiApp = MauiProgram.CreateMauiApp();
+            var app = mauiApp.Services.GetRequiredService<IApplication>();
+            var window = (Window)app.CreateWindow(null);
+            window.Handler = new WindowHandler(window, new MauiContext(mauiApp.Services));
+            var phone = new Phone(mauiApp, window) { mainThread = mainThread };
+            SetPlatformPart(typeof(MediaPicker), phone.Camera);
 
-        var shellContent = phone.Shell.CurrentItem.CurrentItem.CurrentItem;
-        var page = ((IShellContentController)shellContent).GetOrCreateContent();
-        ((IPageController)page).SendAppearing();
-        return phone;
+            var shellContent = phone.Shell.CurrentItem.CurrentItem.CurrentItem;
+            var page = ((IShellContentController)shellContent).GetOrCreateContent();
+            ((IPageController)page).SendAppearing();
+            return phone;
+        }).GetAwaiter().GetResult();
     }
+
+    MainThread mainThread = null!;
+
+    /// <summary>Runs <paramref name="work"/> on the phone's main thread, as a touch or a look at the screen does.</summary>
+    public Task<T> Run<T>(Func<T> work) => mainThread.Run(work);
 
     // The platform hands MAUI its storage and camera through internal setters.
     static void SetPlatformPart(Type owner, object part) =>
         owner.GetMethod("SetDefault", BindingFlags.Static | BindingFlags.NonPublic)!.Invoke(null, [part]);
 
-    sealed class CallerDispatcherProvider : IDispatcherProvider
+    sealed class MainThreadProvider(MainThread mainThread) : IDispatcherProvider
     {
-        readonly CallerDispatcher dispatcher = new();
-        public IDispatcher GetForCurrentThread() => dispatcher;
+        public IDispatcher GetForCurrentThread() => mainThread;
     }
 
-    /// <summary>The phone's main thread: work runs on the caller.</summary>
-    sealed class CallerDispatcher : IDispatcher
+    /// <summary>
+    /// The phone's main thread: the app's work, the touches and the screen run on it one at a
+    /// time, and what the app awaits there goes on there.
+    /// </summary>
+    sealed class MainThread : SynchronizationContext, IDispatcher
     {
-        public bool IsDispatchRequired => false;
+        readonly BlockingCollection<Action> work = [];
+        readonly Thread thread;
+
+        public MainThread()
+        {
+            thread = new Thread(() =>
+            {
+                SetSynchronizationContext(this);
+                foreach (var action in work.GetConsumingEnumerable())
+                    action();
+            }) { IsBackground = true, Name = "Phone main thread" };
+            thread.Start();
+        }
+
+        public bool IsDispatchRequired => Thread.CurrentThread != thread;
 
         public bool Dispatch(Action action)
         {
-            action();
+            work.Add(action);
             return true;
         }
 
         public bool DispatchDelayed(TimeSpan delay, Action action)
         {
-            Task.Delay(delay).ContinueWith(_ => action());
+            Task.Delay(delay).ContinueWith(_ => Dispatch(action));
             return true;
         }
 
         public IDispatcherTimer CreateTimer() => throw new NotSupportedException("The phone stand-in has no timers.");
+
+        public override void Post(SendOrPostCallback callback, object? state) => Dispatch(() => callback(state));
+
+        public Task<T> Run<T>(Func<T> function)
+        {
+            var done = new TaskCompletionSource<T>();
+            Dispatch(() =>
+            {
+                try { done.SetResult(function()); }
+                catch (Exception ex) { done.SetException(ex); }
+            });
+            return done.Task;
+        }
     }
 
     /// <summary>The window's place on the screen: it only carries the app's services.</summary>

@@ -43,8 +43,10 @@ public sealed class Screen(Phone phone)
         }
     }
 
-    /// <summary>Carries out one line of input; false once the user quits.</summary>
-    public async Task<bool> Handle(string line)
+    /// <summary>Carries out one line of input on the phone's main thread; false once the user quits.</summary>
+    public Task<bool> Handle(string line) => phone.Run(() => HandleOnMainThread(line)).Unwrap();
+
+    async Task<bool> HandleOnMainThread(string line)
     {
         var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0)
@@ -84,12 +86,12 @@ public sealed class Screen(Phone phone)
     /// <summary>Waits until the app's work has ended: the screen stays the same for a moment.</summary>
     public async Task<string> Settle(int quietMilliseconds = 800, int maxMilliseconds = 20000)
     {
-        string last = Render();
+        string last = await phone.Run(Render);
         int quiet = 0;
         for (int waited = 0; quiet < quietMilliseconds && waited < maxMilliseconds; waited += 100)
         {
             await Task.Delay(100);
-            string now = Render();
+            string now = await phone.Run(Render);
             quiet = now == last ? quiet + 100 : 0;
             last = now;
         }

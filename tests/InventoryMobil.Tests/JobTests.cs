@@ -82,6 +82,26 @@ public class JobTests
         Assert.DoesNotContain("Physik 8", run.Text);
     }
 
+    [Theory]
+    [InlineData("7,50", "7,50 €")]
+    [InlineData("", "0,00 €")]
+    public async Task Lernmittel_list_read_anew_after_a_save_holds_each_once(string preis, string shown)
+    {
+        await using var run = await AppRun.StartWithSchuljahr();
+        await run.Touch("<Lernmittel>");
+        await run.Touch("<Neues Element anlegen>");
+        await run.Type("Titel", "Biologie 6");
+        await run.Type("ISBN", "9783000000001");
+        await run.Type("Preis", preis);
+        await run.Touch("<save.ico>");
+
+        // Two list pages are alive now, and the pull refreshes both.
+        await run.Touch("pull to refresh");
+        var titles = new[] { "Atlas Bayern", "Biologie 6", "Deutschbuch 5", "Englisch Green Line 1", "Mathematik 5" };
+        Assert.All(titles, title => Assert.Single(run.Text.Split('\n'), line => line.Contains(title)));
+        Assert.Contains(shown, run.Text);
+    }
+
     [Fact]
     public async Task BuchPage_takes_the_ISBN_from_the_scanner_and_a_photo_as_cover()
     {

@@ -23,4 +23,16 @@ public class StartTests
         await Shell.Current.GoToAsync("//MainPage");
         Assert.Same(main, Shell.Current.CurrentPage);
     }
+
+    [Fact]
+    public async Task Connection_indicator_shows_the_error_once_the_server_went_away()
+    {
+        await using var run = await AppRun.Start();
+        Assert.Contains("<Verbindung hergestellt>", run.Text);
+
+        await run.Server.StopAsync();
+        await run.Touch("<Verbindung hergestellt>");
+        Assert.Contains("Connection refused", run.Text);
+        Assert.Equal(Color.FromRgb(255, 2, 1), ((MainViewModel)Shell.Current.CurrentPage.BindingContext).Connectioncolor);
+    }
 }
