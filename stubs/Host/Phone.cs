@@ -18,10 +18,13 @@ public sealed class Phone
     public Shell Shell => (Shell)Window.Page!;
     public PhoneCamera Camera { get; } = new();
 
-    Phone(MauiApp app, Window window)
+    readonly IDispatcher mainThread;
+
+    Phone(MauiApp app, Window window, IDispatcher mainThread)
     {
         App = app;
         Window = window;
+        this.mainThread = mainThread;
     }
 
     /// <summary>
@@ -32,7 +35,7 @@ public sealed class Phone
     {
         var mainThread = new MainThread();
         DispatcherProvider.SetCurrent(new MainThreadProvider(mainThread));
-        return mainThread.Run(() =>
+        return mainThread.DispatchAsync(() =>
         {
             var storage = new MemoryPreferences();
             storage.Set("myCS", server, null);
@@ -42,7 +45,7 @@ public sealed class Phone
             var app = mauiApp.Services.GetRequiredService<IApplication>();
             var window = (Window)app.CreateWindow(null);
             window.Handler = new WindowHandler(window, new MauiContext(mauiApp.Services));
-            var phone = new Phone(mauiApp, window) { mainThread = mainThread };
+            var phone = new Phone(mauiApp, window, mainThread);
             SetPlatformPart(typeof(MediaPicker), phone.Camera);
 
             var shellContent = phone.Shell.CurrentItem.CurrentItem.CurrentItem;
@@ -52,10 +55,8 @@ public sealed class Phone
         }).GetAwaiter().GetResult();
     }
 
-    MainThread mainThread = null!;
-
     /// <summary>Runs <paramref name="work"/> on the phone's main thread, as a touch or a look at the screen does.</summary>
-    public Task<T> Run<T>(Func<T> work) => mainThread.Run(work);
+    public Task<T> Run<T>(Func<T> work) => mainThread.DispatchAsync(work);
 
     // The platform hands MAUI its storage and camera through internal setters.
     static void SetPlatformPart(Type owner, object part) =>
@@ -103,17 +104,6 @@ public sealed class Phone
         public IDispatcherTimer CreateTimer() => throw new NotSupportedException("The phone stand-in has no timers.");
 
         public override void Post(SendOrPostCallback callback, object? state) => Dispatch(() => callback(state));
-
-        public Task<T> Run<T>(Func<T> function)
-        {
-            var done = new TaskCompletionSource<T>();
-            Dispatch(() =>
-            {
-                try { done.SetResult(function()); }
-                catch (Exception ex) { done.SetException(ex); }
-            });
-            return done.Task;
-        }
     }
 
     /// <summary>The window's place on the screen: it only carries the app's services.</summary>

@@ -48,7 +48,7 @@ public class JobTests
         Assert.Equal($"http://localhost:{port}/api/", ApiConnections.connectionString);
     }
 
-    static async Task ChangeAddress(AppRun run, string port)
+    internal static async Task ChangeAddress(AppRun run, string port)
     {
         await run.Type("Protokoll", "http");
         await run.Type("Adresse", "localhost");

@@ -68,9 +68,7 @@ public class RepairedJobsTests
         string port = new Uri(ApiConnections.connectionString).Port.ToString();
         await run.Touch("<Einstellungen>");
 
-        await run.Type("Protokoll", "http");
-        await run.Type("Adresse", "localhost");
-        await run.Type("Port", port);
+        await JobTests.ChangeAddress(run, port);
         await run.Touch("<OK>");
 
         string stored = $"http://localhost:{port}/api/";
