@@ -97,10 +97,9 @@ namespace InventoryMobil.ViewModel
         public static bool SetTimeoutValue(string value)
         {
 
-            if (long.TryParse(value, out long timeoutValue))
+            // Zero, a negative value or more seconds than the client takes count as invalid.
+            if (long.TryParse(value, out long timeoutValue) && timeoutValue > 0 && timeoutValue <= int.MaxValue / 1000)
             {
-                // TimeSpan.FromSeconds throws OverflowException for very large values, and the
-                // shared client throws for zero or a negative value; neither is caught here.
                 // A client's Timeout can't change once it has sent a request, so a new shared
                 // client takes the timeout.
                 TimeSpan timeout = TimeSpan.FromSeconds(timeoutValue);
@@ -172,8 +171,7 @@ namespace InventoryMobil.ViewModel
                     var data = JsonConvert.DeserializeObject<IEnumerable<Schule>>(response);
                     AuswahlSchule = data;
 
-                    // On success this returns before zugeRequestfinalized is set back to true, so
-                    // the flag stays false; only the failure path sets it.
+                    zugeRequestfinalized = true;
                     return data;
                 }
 
@@ -277,7 +275,7 @@ namespace InventoryMobil.ViewModel
                 ApiExemplareCreateRequestfinalized = true;
 
                 // The flag is set before parsing, so it is true even when the body is not a bool
-                // and the catch returns false; on a failed GET it stays false.
+                // and the catch returns false; a failed GET sets it below.
                 return JsonConvert.DeserializeObject<bool>(statusExemplare);
             }
             catch (Exception ex)
@@ -285,6 +283,7 @@ namespace InventoryMobil.ViewModel
                 connectionerror = ex.Message;
             }
 
+            ApiExemplareCreateRequestfinalized = true;
             return false;
         }
 
@@ -404,10 +403,10 @@ namespace InventoryMobil.ViewModel
                 //api call
                 Uri apiEndpoint = new Uri(connectionString + "InvLernmittel");
 
-                var handler = new HttpClientHandler();
+                using var handler = new HttpClientHandler();
 
                 // Erstelle den HttpClient mit dem Handler
-                var client = new HttpClient(handler);
+                using var client = new HttpClient(handler);
 
 
 
@@ -678,9 +677,9 @@ namespace InventoryMobil.ViewModel
                     return;
                 }
 
-                // Every empty text field is filled and every missing date is set to now before the
-                // POST, so the serialized copy carries no null or empty field. A filled date is
-                // then sent as a real date, not as "unset".
+                // Every empty text field is filled and the missing loan, purchase and return dates
+                // are set to now before the POST; a copy never retired or paid keeps those dates
+                // unset.
                 if (string.IsNullOrEmpty(exRueck.IdLernmittel))
                 {
                     exRueck.IdLernmittel = "xyx";
@@ -718,11 +717,6 @@ namespace InventoryMobil.ViewModel
                 }
 
 
-                if (!exRueck.AusmusterungDatum.HasValue)
-                {
-                    exRueck.AusmusterungDatum = DateTime.Now;
-                }
-
                 if (!exRueck.AusleihDatum.HasValue)
                 {
                     exRueck.AusleihDatum = DateTime.Now;
@@ -731,11 +725,6 @@ namespace InventoryMobil.ViewModel
                 if (!exRueck.BeschaffungsDatum.HasValue)
                 {
                     exRueck.BeschaffungsDatum = DateTime.Now;
-                }
-
-                if (!exRueck.BezahltDatum.HasValue)
-                {
-                    exRueck.BezahltDatum = DateTime.Now;
                 }
 
                 if (!exRueck.RueckgabeDatum.HasValue)
@@ -833,11 +822,6 @@ namespace InventoryMobil.ViewModel
                 }
 
 
-                if (!exRueck.AusmusterungDatum.HasValue)
-                {
-                    exRueck.AusmusterungDatum = DateTime.Now;
-                }
-
                 if (!exRueck.AusleihDatum.HasValue)
                 {
                     exRueck.AusleihDatum = DateTime.Now;
@@ -846,11 +830,6 @@ namespace InventoryMobil.ViewModel
                 if (!exRueck.BeschaffungsDatum.HasValue)
                 {
                     exRueck.BeschaffungsDatum = DateTime.Now;
-                }
-
-                if (!exRueck.BezahltDatum.HasValue)
-                {
-                    exRueck.BezahltDatum = DateTime.Now;
                 }
 
                 if (!exRueck.RueckgabeDatum.HasValue)

@@ -40,8 +40,7 @@ namespace InventoryMobil.ViewModel
                 // throws and the message goes to Status.
                 PhotoTaken = photo?.FullPath;
 
-                // The file stream is not disposed here, unlike the memory stream.
-                var stream = new System.IO.FileStream(photo?.FullPath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                using var stream = new System.IO.FileStream(photo?.FullPath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 using var memoryStream = new MemoryStream();
 
                 await stream.CopyToAsync(memoryStream);
@@ -144,12 +143,11 @@ namespace InventoryMobil.ViewModel
             {
                 if (AktuellesLm != null && AktuellesLm.coverlmbytearray != null)
                 {                    
-                    // The stream is kept alive by the lambda and not disposed, since the image
-                    // reads it lazily.
-                    MemoryStream memoryStream2 = new MemoryStream(AktuellesLm.coverlmbytearray);
+                    // The image reads lazily, and a new stream over the cover's bytes each time it loads.
+                    byte[] cover = AktuellesLm.coverlmbytearray;
                     var person_img_control = new Image
                     {
-                        Source = ImageSource.FromStream(() => memoryStream2)
+                        Source = ImageSource.FromStream(() => new MemoryStream(cover))
                     };
                     PhotoTaken = person_img_control.Source;
                 }

@@ -23,13 +23,12 @@ namespace InventoryMobil.ViewModel
         private ObservableCollection<Schuljahr> listSchuljahr = new ObservableCollection<Schuljahr>();
 
         [RelayCommand]
-        public void SchuleTap(Schule s)
+        public async Task SchuleTap(Schule s)
         {
             ZugId = s.Bezeichnung;
             Preferences.Default.Set("mySelectedZugParameter", s.Id);
 
-            // Result blocks until the school years for the chosen stream have been fetched.
-            var listSchuljahr = ApiConnections.GetApiZuegeSchuljahr(s.Id).Result;
+            var listSchuljahr = await ApiConnections.GetApiZuegeSchuljahr(s.Id);
             var schuljahresList = listSchuljahr.ToList();
             if (schuljahresList.Count > 0)
             {
@@ -82,11 +81,11 @@ namespace InventoryMobil.ViewModel
         }
 
         [RelayCommand]
-        void Test()
+        async Task Test()
         {
             // Unlike Ok, this saves the connection settings without checking the timeout value
             // first.
-            GetSchuljahr();
+            await GetSchuljahr();
             SetValues();
         }
 
@@ -133,7 +132,7 @@ namespace InventoryMobil.ViewModel
             ApiConnections.connectionString = myConnectionstring;
         }
 
-        void GetSchuljahr()
+        async Task GetSchuljahr()
         {
             if (ApiConnections.AuswahlSchuljahr != null)
             {
@@ -151,7 +150,7 @@ namespace InventoryMobil.ViewModel
             }
             else
             {
-                var listSchuljahr = ApiConnections.GetApiZuegeSchuljahr(ApiConnections.SelectedSchuljahrParameter);
+                var listSchuljahr = await ApiConnections.GetApiZuegeSchuljahr(ApiConnections.SelectedZugParameter);
                 // When AuswahlSchuljahr is still null after the call, a single error entry is
                 // shown instead.
                 if(ApiConnections.AuswahlSchuljahr == null)

@@ -89,6 +89,7 @@ namespace InventoryMobil.ViewModel
         if (SelectedLm == null)
         {
           StatusWeb = "Kein Lehrmittel ausgewählt.";
+          await MainThread.InvokeOnMainThreadAsync(() => IsBusy = false);
           return;
         }
 
@@ -114,7 +115,8 @@ namespace InventoryMobil.ViewModel
           MauiExemplar tmp = new MauiExemplar();
           tmp.IdExemplar = item.IdExemplar;
           tmp.IdLeihnehmer = item.IdLeihnehmer;
-          tmp.IdLeihnehmer = item.IdLeihnehmer;
+          tmp.IdLernmittel = item.IdLernmittel;
+          tmp.Id = item.Id;
           tmp.NameLeiher = item.NameLeiher;
           // A missing remark becomes empty text, so the bound value is never null.
           tmp.Bemerkung = item.Bemerkung ?? string.Empty;

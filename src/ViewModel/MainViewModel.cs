@@ -42,8 +42,8 @@ namespace InventoryMobil.ViewModel
         }
 
         /// <summary>
-        /// Overwrites the stored settings with fixed values on every call. The constructor reads
-        /// these keys, so ApiConnections sees the new selections only after the next construction.
+        /// Stores fixed values for the settings that were never saved and keeps the saved ones. The
+        /// constructor reads these keys, so ApiConnections sees them only after the next construction.
         /// </summary>
         public async Task LoadDataAsync()
         {
@@ -51,13 +51,13 @@ namespace InventoryMobil.ViewModel
             Connectioncolor = Color.FromRgb(255, 0, 10);
             Connectiontext = "Verbindung wird getestet...";
             await Task.Delay(300);
-            Preferences.Default.Set("mySelectedZugParameter", "8a903f82-697186c8-0169-718b9e26-02ce");
+            Preferences.Default.Set("mySelectedZugParameter", Preferences.Default.Get("mySelectedZugParameter", "8a903f82-697186c8-0169-718b9e26-02ce"));
 
-            Preferences.Default.Set("mySchuljahrParameter", "8a903f82-697186c8-0169-718b9e26-02cd");
+            Preferences.Default.Set("mySchuljahrParameter", Preferences.Default.Get("mySchuljahrParameter", "8a903f82-697186c8-0169-718b9e26-02cd"));
 
-            Preferences.Default.Set("myCSP", "HTTPS");
-            Preferences.Default.Set("myCSIP", "inventory-server.example");
-            Preferences.Default.Set("myCSPort", "7178");
+            Preferences.Default.Set("myCSP", Preferences.Default.Get("myCSP", "HTTPS"));
+            Preferences.Default.Set("myCSIP", Preferences.Default.Get("myCSIP", "inventory-server.example"));
+            Preferences.Default.Set("myCSPort", Preferences.Default.Get("myCSPort", "7178"));
 
             // A new random ident on every call. HashCreatorC appends it to every mask.
             Preferences.Default.Set("myIdent", HashCreatorC.GenerateRndHash());

@@ -222,9 +222,8 @@ namespace InventoryMobil.ViewModel
                     var exem = MauiConverter.ConvExemplar(exempl);
 
                     exem.IdLeihnehmer = aktuellePerson.Id;
-                    // Always sends the borrower as a pupil. The bulk lend takes the person's own
-                    // type instead.
-                    exem.personArt = PersonArt.Schueler;
+                    // Sends the person's own type, as the bulk lend does.
+                    exem.personArt = aktuellePerson.personArt;
 
                     await ApiConnections.SetApiAusleiheRueck(exem);
 
@@ -261,7 +260,7 @@ namespace InventoryMobil.ViewModel
                     aktuellesExemplar.personArt = PersonArt.unbekannt;
 
                     StatusWeb = "Starte Rückgabe";
-                    await StarteRueckgabeExemplar(s);
+                    await StarteRueckgabeExemplar(aktuellesExemplar);
                     StatusWeb = ApiConnections.TransferStatus;
 
                     if (ListaktuelleLeihe != null)
@@ -385,10 +384,8 @@ namespace InventoryMobil.ViewModel
         [RelayCommand]
         async Task ClickTakeBarcode()
         {
-            // Writes the backing fields directly, so no property-changed notification is raised
-            // for these two values.
-            scanResultRowVisible = true;
-            scanResult = null;
+            ScanResultRowVisible = true;
+            ScanResult = null;
 
             await Shell.Current.GoToAsync("ScanBarcodeExePage");
         }

@@ -100,7 +100,8 @@ public partial class ScanBarcodeExeViewModel : ObservableObject
                 BarcodeDataCounterResolve++;
                 {
                     var resBuch = response;
-                    if (!(string.IsNullOrEmpty(resBuch.IdExemplar)))
+                    // A copy already in the result list is not added again.
+                    if (!(string.IsNullOrEmpty(resBuch.IdExemplar)) && !apiresultlistMaui.Any(e => e.IdExemplar == resBuch.IdExemplar))
                     {
                         MauiExemplar exMaui = MauiConverter.ConvExemplar(resBuch);
                         exMaui.personArt = PersonArt.Schueler;

@@ -55,7 +55,6 @@ public partial class ScanBarcodePersonViewModel : ObservableObject
         // the scan.
         RequestApi(new Exemplar() { IdExemplar = toLeihExemplar.IdExemplar });
         isDetecting = false;
-        Transactionaktiv = false;
     }
     //==============================================================================
     private static async void RequestApi(Exemplar exempl)
@@ -73,7 +72,7 @@ public partial class ScanBarcodePersonViewModel : ObservableObject
                 if (!string.IsNullOrEmpty(personLeiher.Id))
                 {
                     exempl.IdLeihnehmer = personLeiher.Id;
-                    exempl.personArt = PersonArt.Schueler;
+                    exempl.personArt = personLeiher.personArt;
                     await ApiConnections.SetApiAusleiheRueck(exempl);
                     // Cleared before navigating so the flag is not left set if navigation throws.
                     Transactionaktiv = false;
@@ -86,12 +85,16 @@ public partial class ScanBarcodePersonViewModel : ObservableObject
                 }
                 scanResult = "Person nicht gefunden!";
                 isDetecting = true;
+                Transactionaktiv = false;
             }
         }
         catch (Exception ex)
         {
-            // Any error releases the flag so another card can be scanned.
+            // Any error releases the flag so another card can be scanned; its message replaces the
+            // scan result and detection resumes.
             Transactionaktiv = false;
+            scanResult = ex.Message;
+            isDetecting = true;
         }
 
     }

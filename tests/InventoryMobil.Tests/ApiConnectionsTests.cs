@@ -38,6 +38,7 @@ public class ApiConnectionsTests
         await using var run = await AppRun.Start();
 
         Assert.Contains(await ApiConnections.GetApiZuege(), s => s.Id == Schule);
+        Assert.True(ApiConnections.zugeRequestfinalized);
         Assert.Equal(["2026/27", "2025/26"], (await ApiConnections.GetApiZuegeSchuljahr(Schule)).Select(s => s.Bezeichnung));
 
         ApiConnections.SelectedSchuljahrParameter = Schuljahr;
@@ -87,10 +88,14 @@ public class ApiConnectionsTests
         var lent = await ApiConnections.GetBarcodeExemplar("B0000000221");
         Assert.Equal(("P1004", "Lukas Becker", "Mathematik 5", "9783120000017"), (lent.IdLeihnehmer, lent.NameLeiher, lent.Titel, lent.ISBN));
 
-        await ApiConnections.SetApiRueckgabe(new Exemplar { IdExemplar = "B0000000221", IdLeihnehmer = "P1004" });
+        // A copy never retired or paid is posted without those dates.
+        var rueckgabe = new Exemplar { IdExemplar = "B0000000221", IdLeihnehmer = "P1004" };
+        await ApiConnections.SetApiRueckgabe(rueckgabe);
         Assert.Null(run.Data.Exemplare.Single(e => e.IdExemplar == "B0000000221").IdLeihnehmer);
-        await ApiConnections.SetApiAusleiheRueck(new Exemplar { IdExemplar = "B0000000220" });
+        var barcodeRueckgabe = new Exemplar { IdExemplar = "B0000000220" };
+        await ApiConnections.SetApiAusleiheRueck(barcodeRueckgabe);
         Assert.Null(run.Data.Exemplare.Single(e => e.IdExemplar == "B0000000220").IdLeihnehmer);
+        Assert.All(new[] { rueckgabe, barcodeRueckgabe }, e => Assert.Equal<(DateTime?, DateTime?)>(default, (e.AusmusterungDatum, e.BezahltDatum)));
         Assert.Null((await ApiConnections.GetBarcodeExemplar("B0000009999")).IdExemplar);
 
         Assert.True(await ApiConnections.ApiExemplareCreate("5,LM0003"));
@@ -128,5 +133,7 @@ public class ApiConnectionsTests
         Assert.Equal(ApiConnections.connectionerror, await ApiConnections.GetBarcodeSuche("B0000000220"));
         Assert.Equal(ApiConnections.connectionerror, (await ApiConnections.GetLernmittelISBN("9783120000017")).titel);
         Assert.Null((await ApiConnections.GetBarcodeExemplar("B0000000220")).IdExemplar);
+        Assert.False(await ApiConnections.ApiExemplareCreate("5,LM0003"));
+        Assert.True(ApiConnections.ApiExemplareCreateRequestfinalized);
     }
 }

@@ -41,11 +41,20 @@ public class JobTests
         Assert.Equal(server, ApiConnections.connectionString);
         Assert.Equal(server, Preferences.Default.Get("myCS", ""));
 
+        // No school years held yet, and the school chosen at an earlier start: Test lists its years.
+        ApiConnections.AuswahlSchuljahr = null;
+        ApiConnections.SelectedZugParameter = "8a903f82-697186c8-0169-718b9e26-02ce";
         await run.Touch("<Einstellungen>");
         await ChangeAddress(run, port);
         await run.Touch("<Test>");
         Assert.Equal($"http://localhost:{port}/api/", Preferences.Default.Get("myCS", ""));
         Assert.Equal($"http://localhost:{port}/api/", ApiConnections.connectionString);
+        Assert.Contains("tap: 2025/26", run.Text);
+
+        // The main page's start-up keeps what was chosen and saved.
+        var main = (MainViewModel)run.Phone.App.Services.GetService(typeof(MainViewModel))!;
+        await await run.Phone.Run(main.LoadDataAsync);
+        Assert.Equal(("localhost", "40281693-5aeb9a7f-015a-eb9b1f47-0002"), (Preferences.Default.Get("myCSIP", ""), Preferences.Default.Get("mySchuljahrParameter", "")));
     }
 
     internal static async Task ChangeAddress(AppRun run, string port)
@@ -141,6 +150,7 @@ public class JobTests
         await run.Touch("<lm.ico>");
         Assert.Contains("Anna Maier", run.Text);
         Assert.Contains("B0000000222", run.Text);
+        Assert.All(((ExemplareViewModel)Shell.Current.CurrentPage.BindingContext).Listexempl, e => Assert.Equal(("LM0001", e.IdExemplar), (e.IdLernmittel, e.Id)));
 
         await run.Touch("<Neue Exemplare>");
         Assert.Contains("B0000000231", run.Text);
@@ -154,7 +164,10 @@ public class JobTests
 
         await run.Touch("<Ausgabe>", after: "B0000000221");
         Assert.IsType<ScanBarcodePersonPage>(Shell.Current.CurrentPage);
-        await run.Do("scan P1004");
+        // A second card read while the loan is being recorded is ignored.
+        var first = run.Screen.Handle("scan P1004");
+        await run.Do("scan P1005");
+        await first;
         Assert.IsType<PersonLeihePage>(Shell.Current.CurrentPage);
         Assert.Contains("Lukas", run.Text);
         Assert.Contains("B0000000221", run.Text);
@@ -175,7 +188,8 @@ public class JobTests
         Assert.Equal(("P1004", "P1004"), (Borrower(run, "B0000000221"), Borrower(run, "B0000000223")));
         Assert.DoesNotContain("Keine Exemplare ausgeliehen.", run.Text);
 
-        await Scan(run, "B0000000222", "B0000000223", "B0000000221");
+        await Scan(run, "B0000000222", "B0000000222", "B0000000223", "B0000000221");
+        Assert.Single(run.Text.Split('\n'), line => line.Contains("B0000000222"));
         await run.Touch("<ausleihen>", after: "B0000000222");
         await run.Touch("<weg>", after: "Scanergebnisse");
         await run.Touch("<Rückgabe>");
@@ -183,9 +197,11 @@ public class JobTests
         Assert.Null(Borrower(run, "B0000000221"));
         Assert.Equal("P1004", Borrower(run, "B0000000223"));
 
+        // The selected copy is returned, whichever row is swiped.
         await run.Do("select " + run.NumberBefore("row", "B0000000223"));
-        await run.Touch("<Zurückgeben>", after: "B0000000223");
+        await run.Touch("<Zurückgeben>", after: "B0000000222");
         Assert.Null(Borrower(run, "B0000000223"));
+        Assert.Equal("P1004", Borrower(run, "B0000000222"));
     }
 
     static async Task Scan(AppRun run, params string[] codes)
