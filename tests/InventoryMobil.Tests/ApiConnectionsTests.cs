@@ -7,7 +7,7 @@ namespace InventoryMobil.Tests;
 /// <summary>ApiConnections against the server stand-in, with the running app's identity and divisor.</summary>
 public class ApiConnectionsTests
 {
-    const string Schule = "8a903f82-697186c8-0169-718b9e26-02ce";
+    internal const string Schule = "8a903f82-697186c8-0169-718b9e26-02ce";
     const string Schuljahr = "8a903f82-697186c8-0169-718b9e26-02cd";
 
     [Fact]

@@ -1,4 +1,5 @@
 using InventoryMobil.ViewModel;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace InventoryMobil.Tests;
 
@@ -43,7 +44,7 @@ public class JobTests
 
         // No school years held yet, and the school chosen at an earlier start: Test lists its years.
         ApiConnections.AuswahlSchuljahr = null;
-        ApiConnections.SelectedZugParameter = "8a903f82-697186c8-0169-718b9e26-02ce";
+        ApiConnections.SelectedZugParameter = ApiConnectionsTests.Schule;
         await run.Touch("<Einstellungen>");
         await ChangeAddress(run, port);
         await run.Touch("<Test>");
@@ -52,7 +53,7 @@ public class JobTests
         Assert.Contains("tap: 2025/26", run.Text);
 
         // The main page's start-up keeps what was chosen and saved.
-        var main = (MainViewModel)run.Phone.App.Services.GetService(typeof(MainViewModel))!;
+        var main = run.Phone.App.Services.GetRequiredService<MainViewModel>();
         await await run.Phone.Run(main.LoadDataAsync);
         Assert.Equal(("localhost", "40281693-5aeb9a7f-015a-eb9b1f47-0002"), (Preferences.Default.Get("myCSIP", ""), Preferences.Default.Get("mySchuljahrParameter", "")));
     }
