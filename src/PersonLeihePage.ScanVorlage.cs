@@ -11,9 +11,9 @@ public partial class PersonLeihePage : ContentPage
     private ActivityIndicator aiSave;
     private CollectionView ExemplarListe;
 
-    private static object CreateScanItemView() => new bt().LoadDataTemplate();
+    private static object CreateScanItemView() => new ScanZeilenVorlage().LoadDataTemplate();
 
-    private sealed partial class bt
+    private sealed partial class ScanZeilenVorlage
     {
         /// <summary>
         /// Each call builds a fresh view tree, so rows never share view instances.
@@ -22,7 +22,7 @@ public partial class PersonLeihePage : ContentPage
         {
             var swipeView = new SwipeView
             {
-                Padding = new Thickness(2d, 2d)
+                Padding = new Thickness(2, 2)
             };
 
             var ausleihenItem = new SwipeItem
@@ -43,7 +43,7 @@ public partial class PersonLeihePage : ContentPage
             var entfernenItem = new SwipeItem
             {
                 Text = "weg",
-                BackgroundColor = new Color(1f, 0.7490196f, 0.7921569f, 1f)
+                BackgroundColor = Color.FromRgb(255, 191, 202)
             };
             // This uses the same ancestor lookup and parameter as the lend item.
             entfernenItem.SetBinding(MenuItem.CommandProperty,
@@ -55,23 +55,23 @@ public partial class PersonLeihePage : ContentPage
             var border = new Border
             {
                 Stroke = Brush.Black,
-                StrokeThickness = 2d
+                StrokeThickness = 2
             };
 
             var contentLayout = new StackLayout
             {
                 Orientation = StackOrientation.Vertical,
-                Spacing = 2d,
-                Margin = new Thickness(4d, 0d, 4d, 0d)
+                Spacing = 2,
+                Margin = new Thickness(4, 0, 4, 0)
             };
 
             var idLayout = new StackLayout
             {
                 Orientation = StackOrientation.Horizontal,
-                BackgroundColor = new Color(0.84313726f, 0.8784314f, 0.9764706f, 1f)
+                BackgroundColor = Color.FromRgb(215, 224, 249)
             };
-            idLayout.Children.Add(new Label { Text = "Id: ", FontSize = 12d });
-            var idLabel = new Label { FontSize = 12d };
+            idLayout.Children.Add(new Label { Text = "Id: ", FontSize = 12 });
+            var idLabel = new Label { FontSize = 12 };
             // Binding paths are plain strings and are not checked when compiling. If the item
             // property is renamed, the label stays empty and no error is raised.
             idLabel.SetBinding(Label.TextProperty, "IdExemplar");
@@ -80,9 +80,9 @@ public partial class PersonLeihePage : ContentPage
 
             var titelLabel = new Label
             {
-                FontSize = 18d,
+                FontSize = 18,
                 FontAttributes = FontAttributes.Bold,
-                BackgroundColor = new Color(0.87058824f, 0.9019608f, 0.98039216f, 1f)
+                BackgroundColor = Color.FromRgb(222, 230, 250)
             };
             titelLabel.SetBinding(Label.TextProperty, "Titel");
             contentLayout.Children.Add(titelLabel);
@@ -90,10 +90,10 @@ public partial class PersonLeihePage : ContentPage
             var isbnLayout = new StackLayout
             {
                 Orientation = StackOrientation.Horizontal,
-                BackgroundColor = new Color(0.84313726f, 0.8784314f, 0.9764706f, 1f)
+                BackgroundColor = Color.FromRgb(215, 224, 249)
             };
-            isbnLayout.Children.Add(new Label { Text = "ISBN: ", FontSize = 14d });
-            var isbnLabel = new Label { FontSize = 14d };
+            isbnLayout.Children.Add(new Label { Text = "ISBN: ", FontSize = 14 });
+            var isbnLabel = new Label { FontSize = 14 };
             isbnLabel.SetBinding(Label.TextProperty, "ISBN");
             isbnLayout.Children.Add(isbnLabel);
             contentLayout.Children.Add(isbnLayout);
