@@ -47,14 +47,14 @@ public partial class ScanBarcodeExePage : ContentPage
         myViewModel.IsDetecting = false;
     }
 
-    private void CameraView_OnDetectionFinished_1(object sender, OnDetectionFinishedEventArg e)
+    private void CameraView_OnDetectionFinished(object sender, OnDetectionFinishedEventArg e)
     {
         if (e.BarcodeResults.Count > 0)
         {
 
-            foreach (var x in e.BarcodeResults)
+            foreach (var barcode in e.BarcodeResults)
             {
-                resultScaning = x.DisplayValue;
+                resultScaning = barcode.DisplayValue;
 
                 // The static call is the only handoff of a code to the view model; each barcode in
                 // a frame is passed on in order, so several codes in one frame mean several

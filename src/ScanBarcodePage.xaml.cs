@@ -31,7 +31,7 @@ public partial class ScanBarcodePage : ContentPage
 		myViewModel.IsDetecting = true;
 	}
 
-	private void CameraView_OnDetectionFinished_1(object sender, OnDetectionFinishedEventArg e)
+	private void CameraView_OnDetectionFinished(object sender, OnDetectionFinishedEventArg e)
 	{
 		if (e.BarcodeResults.Count > 0)
 		{

@@ -25,7 +25,7 @@ public partial class ScanBarcodePersonPage
 		ScanBarcodePersonViewModel.isDetecting = true;
 	}
 
-	private void CameraView_OnDetectionFinished_1(object sender, OnDetectionFinishedEventArg e)
+	private void CameraView_OnDetectionFinished(object sender, OnDetectionFinishedEventArg e)
 	{
 		if (e.BarcodeResults.Count > 0)
 		{
