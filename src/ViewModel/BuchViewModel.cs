@@ -145,11 +145,7 @@ namespace InventoryMobil.ViewModel
                 {                    
                     // The image reads lazily, and a new stream over the cover's bytes each time it loads.
                     byte[] cover = AktuellesLm.coverlmbytearray;
-                    var person_img_control = new Image
-                    {
-                        Source = ImageSource.FromStream(() => new MemoryStream(cover))
-                    };
-                    PhotoTaken = person_img_control.Source;
+                    PhotoTaken = ImageSource.FromStream(() => new MemoryStream(cover));
                 }
                 else
                 {

@@ -107,17 +107,16 @@ namespace InventoryMobil.ViewModel
           if (NeuesLernmittel.coverlm != null)
           {
             MemoryStream mstrm = new MemoryStream(NeuesLernmittel.coverlmbytearray);
-            Image imgfv = new Image { Source = ImageSource.FromStream(() => mstrm) };
-            NeuesLernmittel.coverlm = imgfv.Source;
+            NeuesLernmittel.coverlm = ImageSource.FromStream(() => mstrm);
           }
 
           Listlm.Add(NeuesLernmittel);
           SetLernmittel(NeuesLernmittel);
         }
       }
-      catch (Exception gg)
+      catch (Exception ex)
       {
-        StatusWeb = gg.Message;
+        StatusWeb = ex.Message;
       }
       // Covers are rebuilt for every item; a failure on one sets the status and the loop
       // continues.
@@ -130,13 +129,12 @@ namespace InventoryMobil.ViewModel
             byte[] bytes = item.coverlmbytearray;
             // The factory opens a fresh stream on each call, so the source can be read more than
             // once.
-            Image imgfv = new Image { Source = ImageSource.FromStream(() => new MemoryStream(bytes)) };
-            item.coverlm = imgfv.Source;
+            item.coverlm = ImageSource.FromStream(() => new MemoryStream(bytes));
           }
         }
-        catch (Exception kk)
+        catch (Exception ex)
         {
-          StatusWeb = kk.Message;
+          StatusWeb = ex.Message;
         }
       }
       IsRefreshing = false;
@@ -179,8 +177,7 @@ namespace InventoryMobil.ViewModel
             // an edited Lernmittel posts back; a non-numeric price throws into RefreshLm's
             // catch. Formatting uses de-DE, so 12.5 shows as "12,50 €".
             decimal preis = decimal.Parse(item.preis, System.Globalization.NumberStyles.Currency);
-            string currency = string.Format(new System.Globalization.CultureInfo("de-DE"), "{0:C}", preis);
-            tmp.preis = currency;
+            tmp.preis = string.Format(new System.Globalization.CultureInfo("de-DE"), "{0:C}", preis);
           }
           
           tmp.coverlmbytearray = item.coverlernmittel;
