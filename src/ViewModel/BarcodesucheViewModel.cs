@@ -39,12 +39,12 @@ namespace InventoryMobil.ViewModel
                 {
                     // Blocks on .Result inside an async method; a null result means no navigation
                     // and the fields are still reset below.
-                    Lernmittel mauiLernmittel = ApiConnections.GetLernmittelId(resultBarcodeSuche.Replace("Lernmittel_","")).Result;
-                    if (mauiLernmittel != null)
+                    Lernmittel lernmittel = ApiConnections.GetLernmittelId(resultBarcodeSuche.Replace("Lernmittel_","")).Result;
+                    if (lernmittel != null)
                     {
                         var navigationParameter = new Dictionary<string, object>
                         {
-                                { "lehrmittel", ApiHelper.MappingLernmittel(mauiLernmittel) }
+                                { "lehrmittel", ApiHelper.MappingLernmittel(lernmittel) }
                         };
                         await Shell.Current.GoToAsync("BuchPage?id=lehrmittel", true, navigationParameter);
                     }
@@ -137,9 +137,7 @@ namespace InventoryMobil.ViewModel
         [RelayCommand]
         void ClickFertig()
         {
-            var navigationParameter = new Dictionary<string, object>();
-
-            // Stops barcode detection; the dictionary above is built but not used.
+            // Stops barcode detection.
             IsDetecting = false;
         }
     }

@@ -28,8 +28,7 @@ namespace InventoryMobil.ViewModel
             ZugId = s.Bezeichnung;
             Preferences.Default.Set("mySelectedZugParameter", s.Id);
 
-            var listSchuljahr = await ApiConnections.GetApiZuegeSchuljahr(s.Id);
-            var schuljahresList = listSchuljahr.ToList();
+            var schuljahresList = (await ApiConnections.GetApiZuegeSchuljahr(s.Id)).ToList();
             if (schuljahresList.Count > 0)
             {
                 ListSchuljahr = new ObservableCollection<Schuljahr>(schuljahresList);
@@ -123,8 +122,7 @@ namespace InventoryMobil.ViewModel
             Preferences.Default.Set("myCSPort", Portip);
             // Pads the identity to at least 10 characters with '*', so "IUser" is stored as
             // "IUser*****"; values of 10 or more characters are stored unchanged.
-            var protokollipValue = IdentityHash.PadRight(10, '*');
-            Preferences.Default.Set("myIdent", protokollipValue);
+            Preferences.Default.Set("myIdent", IdentityHash.PadRight(10, '*'));
             Preferences.Default.Set("myTimeout", TimeoutValue);
 
             string myConnectionstring = Protokollip + "://" + Adresseip + ":" + Portip + "/api/";
@@ -150,7 +148,7 @@ namespace InventoryMobil.ViewModel
             }
             else
             {
-                var listSchuljahr = await ApiConnections.GetApiZuegeSchuljahr(ApiConnections.SelectedZugParameter);
+                await ApiConnections.GetApiZuegeSchuljahr(ApiConnections.SelectedZugParameter);
                 // When AuswahlSchuljahr is still null after the call, a single error entry is
                 // shown instead.
                 if(ApiConnections.AuswahlSchuljahr == null)

@@ -43,7 +43,6 @@ namespace InventoryMobil.ViewModel
         {
             try
             {
-                ApiConnections myApis = new ApiConnections();
                 if (ApiConnections.ConnectionEstablished)
                 {
                     Connectioncolor = Color.FromRgb(80, 200, 120);

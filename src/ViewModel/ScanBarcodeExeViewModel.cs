@@ -94,12 +94,11 @@ public partial class ScanBarcodeExeViewModel : ObservableObject
             if (Transactionaktiv == false)
             {
                 Transactionaktiv = true;
-                var response = await ApiConnections.GetBarcodeExemplar(resultScaning);
+                var resBuch = await ApiConnections.GetBarcodeExemplar(resultScaning);
                 // Counted even when no copy is found, so unknown codes do not keep the finish
                 // command disabled.
                 BarcodeDataCounterResolve++;
                 {
-                    var resBuch = response;
                     // A copy already in the result list is not added again.
                     if (!(string.IsNullOrEmpty(resBuch.IdExemplar)) && !apiresultlistMaui.Any(e => e.IdExemplar == resBuch.IdExemplar))
                     {
