@@ -190,11 +190,9 @@ namespace InventoryMobil.ViewModel
 
             // On failure the caller gets a one-entry fallback list instead of an empty one, and
             // AuswahlSchule keeps whatever it held before.
-            var returndata = new List<Schule>()
+            return new List<Schule>()
             {
                 new Schule() {Bezeichnung = "Testschule", SchuljahrID = "xdfgsdfgs" },};
-
-            return returndata;
 
 
         }
@@ -329,12 +327,12 @@ namespace InventoryMobil.ViewModel
 
 
 
-                var statusExemplare = client.GetStringAsync(apiEndpoint).Result;
+                var response = client.GetStringAsync(apiEndpoint).Result;
 
 
                 // Same request and result as GetApiLernmittel, but it waits on Result and blocks
                 // the calling thread; lmLernmittel can become null on a JSON null body.
-                return lmLernmittel = JsonConvert.DeserializeObject<List<Lernmittel>>(statusExemplare);
+                return lmLernmittel = JsonConvert.DeserializeObject<List<Lernmittel>>(response);
             }
             catch (Exception ex)
             {
@@ -357,10 +355,10 @@ namespace InventoryMobil.ViewModel
 
                 // Awaited here, unlike the other GET methods, so the calling thread is not blocked
                 // while the request runs.
-                string? statusExemplare = await client.GetStringAsync(apiEndpoint);
+                string? response = await client.GetStringAsync(apiEndpoint);
 
 
-                return lmLernmittel = JsonConvert.DeserializeObject<List<Lernmittel>>(statusExemplare);
+                return lmLernmittel = JsonConvert.DeserializeObject<List<Lernmittel>>(response);
             }
             catch (Exception ex)
             {
@@ -640,7 +638,7 @@ namespace InventoryMobil.ViewModel
 
                 if (data != null)
                 {
-                    myLeihnahmeTmp = data; //save persons to the variable
+                    myLeihnahmeTmp = data; //save loans to the variable
                 }
 
             }
@@ -879,11 +877,10 @@ namespace InventoryMobil.ViewModel
 
             try
             {
-                var mysuche = connectionString + "InvExemplareBarcode/Barc_" + id + ":" + HashCreatorC.GetHashStart();
-                Uri response1 = new Uri(mysuche);
+                Uri apiEndpoint = new Uri(connectionString + "InvExemplareBarcode/Barc_" + id + ":" + HashCreatorC.GetHashStart());
 
                 // Daten vom Server anfordern
-                var response = client.GetStringAsync(response1).Result;
+                var response = client.GetStringAsync(apiEndpoint).Result;
                 var data = JsonConvert.DeserializeObject<Exemplar>(response);
                 if (data != null)
                 {
@@ -911,10 +908,9 @@ namespace InventoryMobil.ViewModel
 
             try
             {
-                var mysuche = connectionString + "InvSuche/Barc_" + scannerWert + ":" + HashCreatorC.GetHashStart();
-                Uri response1 = new Uri(mysuche);
+                Uri apiEndpoint = new Uri(connectionString + "InvSuche/Barc_" + scannerWert + ":" + HashCreatorC.GetHashStart());
 
-                return client.GetStringAsync(response1).Result;
+                return client.GetStringAsync(apiEndpoint).Result;
             }
             catch (Exception ex)
             {
@@ -931,11 +927,10 @@ namespace InventoryMobil.ViewModel
 
             try
             {
-                var mysuche = connectionString + "InvISBN/" + id + ":" + HashCreatorC.GetHashStart();
-                Uri response1 = new Uri(mysuche);
+                Uri apiEndpoint = new Uri(connectionString + "InvISBN/" + id + ":" + HashCreatorC.GetHashStart());
 
 				// Daten vom Server anfordern
-				var response = client.GetStringAsync(response1).Result;
+				var response = client.GetStringAsync(apiEndpoint).Result;
                 var data = JsonConvert.DeserializeObject<Lernmittel>(response);
                 if (data != null)
                 {
@@ -963,11 +958,10 @@ namespace InventoryMobil.ViewModel
 
             try
             {
-                var mysuche = connectionString + "InvLernmittelId/" + id + ":" + HashCreatorC.GetHashStart();
-                Uri response1 = new Uri(mysuche);
+                Uri apiEndpoint = new Uri(connectionString + "InvLernmittelId/" + id + ":" + HashCreatorC.GetHashStart());
 
                 // Daten vom Server anfordern
-                var response = client.GetStringAsync(response1).Result;
+                var response = client.GetStringAsync(apiEndpoint).Result;
                 var data = JsonConvert.DeserializeObject<Lernmittel>(response);
                 if (data != null)
                 {
