@@ -27,19 +27,9 @@ public class HashCreatorC
 	/// </summary>
 	public static double GetDivisor(string maske)
 	{
-		char datum = maske.ElementAt(12);
-		char m = maske.ElementAt(15);
-		char t = maske.ElementAt(16);
-		char teiler = maske.ElementAt(18);
-
-		string sdatum = datum.ToString();
-		string s2 = m.ToString();
-		string s3 = t.ToString();
-		string t2 = teiler.ToString();
-		
 		double gdiv = 2827;
 		
-		double.TryParse(sdatum + s2 + s3 + t2, out gdiv);
+		double.TryParse(string.Concat(maske.ElementAt(12), maske.ElementAt(15), maske.ElementAt(16), maske.ElementAt(18)), out gdiv);
 		
 		return gdiv;
 	}
@@ -58,20 +48,17 @@ public class HashCreatorC
 		
 		// The digits land at positions 2, 5, 6 and 8. Cutting to 10 keeps them and keeps the same
 		// width as a true hash.
-		string test = GenerateRndHash().Insert(2,teiler[0].ToString()).Insert(5,teiler[1].ToString()).Insert(6,teiler[2].ToString()).Insert(8,teiler[3].ToString()).Substring(0, 10);
+		string divisorHash = GenerateRndHash().Insert(2,teiler[0].ToString()).Insert(5,teiler[1].ToString()).Insert(6,teiler[2].ToString()).Insert(8,teiler[3].ToString()).Substring(0, 10);
 
 		// Layout: 10 random, 10 hash, 10 random, then the ident.
-		return MaskNewHashohneDivisor(test) + ident;
+		return MaskNewHashohneDivisor(divisorHash) + ident;
 	}
 
 	public static string GetHashStart()
 	{
-		string mask;
 		string myident = Preferences.Default.Get("myIdent", "InventoryUser");
 
-		mask = MaskNewHashohneDivisor(CreateTrueHash()) + myident;
-		
-		return mask;
+		return MaskNewHashohneDivisor(CreateTrueHash()) + myident;
 	}
 
 	private static string MaskNewHashohneDivisor(string trueHash)
@@ -81,9 +68,7 @@ public class HashCreatorC
 			string mask1 = GenerateRndHash();
 			string mask2 = GenerateRndHash();
 
-			string newmask = mask1 + trueHash + mask2;
-
-			return newmask;
+			return mask1 + trueHash + mask2;
 		}
 		
 		catch(Exception ex)
@@ -104,13 +89,13 @@ public class HashCreatorC
         // Ten hex digits are at most 0xFFFFFFFFFF, which fits in a long and is exact as a double.
         long hashDecimal = long.Parse(GenerateRndHash(), System.Globalization.NumberStyles.HexNumber);
 		
-        double nummer = (double)hashDecimal / myDivisor;
+        double nummer = hashDecimal / myDivisor;
         int breaker = 0;
         while (nummer % 1 != 0)
         {
             breaker++;
             hashDecimal = hashDecimal - 1;
-            nummer = (double)hashDecimal / myDivisor;
+            nummer = hashDecimal / myDivisor;
 
             if (breaker > myDivisor)
                 return "invalid";

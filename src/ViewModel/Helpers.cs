@@ -6,9 +6,7 @@ namespace InventoryMobil.ViewModel
 
         public static string GenerateIDAlphanumeric()
         {
-            string rndid = RndStringID(10);
-
-            return rndid;
+            return RndStringID(10);
         }
 
         /// <summary>
