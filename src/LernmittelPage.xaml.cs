@@ -27,7 +27,7 @@ public partial class LernmittelPage : ContentPage
         {
             // Any exception from the request is swallowed, so a failed fetch leaves the list
             // unchanged.
-            List<InventoryMobil.ViewModel.Lernmittel> bookList = await InventoryMobil.ViewModel.ApiConnections.GetApiLernmittel();
+            List<Lernmittel> bookList = await ApiConnections.GetApiLernmittel();
 
            myViewModel.SetApiData(bookList);
             

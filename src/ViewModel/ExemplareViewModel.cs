@@ -93,8 +93,8 @@ namespace InventoryMobil.ViewModel
           return;
         }
 
-        List<Exemplar> myLm = await ApiConnections.GetApiExemplare(SelectedLm?.id);
-        SetApiData(myLm);
+        List<Exemplar> exemplare = await ApiConnections.GetApiExemplare(SelectedLm?.id);
+        SetApiData(exemplare);
 
       }
       catch (Exception ex)
@@ -105,12 +105,12 @@ namespace InventoryMobil.ViewModel
     }
     #endregion RelayCommands
 
-    public void SetApiData(List<Exemplar> myLM)
+    public void SetApiData(List<Exemplar> myExemplare)
     {
-      if (myLM != null)
+      if (myExemplare != null)
       {
         // Descending by borrower id puts lent copies first; null or empty ids sort last.
-        foreach (Exemplar item in myLM.OrderByDescending(s => s.IdLeihnehmer).ToList<Exemplar>())
+        foreach (Exemplar item in myExemplare.OrderByDescending(s => s.IdLeihnehmer).ToList<Exemplar>())
         {
           MauiExemplar tmp = new MauiExemplar();
           tmp.IdExemplar = item.IdExemplar;

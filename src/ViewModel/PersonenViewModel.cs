@@ -97,9 +97,9 @@ namespace InventoryMobil.ViewModel
                 // the UI updating code here 
                 ListPersonen.Clear();
                 IsBusy = true;
-                foreach (var aktuelleKlasse in ListKlassen)
+                foreach (var klasse in ListKlassen)
                 {
-                    aktuelleKlasse.IsSelected = false;
+                    klasse.IsSelected = false;
                 }
             });
             // BeginInvokeOnMainThread returns without waiting, so this pause lets the queued
@@ -166,7 +166,7 @@ namespace InventoryMobil.ViewModel
                 ListKlassen = [];
                 foreach (var klasse in myKlassen)
                 {
-                    MauiKlasse hilf = new()
+                    MauiKlasse mauiKlasse = new()
                     {
                         id = klasse.id,
                         bezeichnung = klasse.bezeichnung,
@@ -177,7 +177,7 @@ namespace InventoryMobil.ViewModel
                         klassenlehrer = klasse.klassenlehrer,
                         IsSelected = false,
                     };
-                    ListKlassen.Add(hilf);
+                    ListKlassen.Add(mauiKlasse);
                 }
             }
         }
