@@ -38,21 +38,21 @@ public static class MauiConverter
     /// <summary>
     /// Mirrors the method above, so a round trip drops the lender, dates, prices and notes.
     /// </summary>
-    public static Exemplar ConvExemplar(MauiExemplar exe)
+    public static Exemplar ConvExemplar(MauiExemplar mex)
     {
-        Exemplar mex = new Exemplar();
+        Exemplar exe = new Exemplar();
 
-        if (exe != null)
+        if (mex != null)
         {
-            mex.Id = exe.Id;
-            mex.IdExemplar = exe.IdExemplar;
+            exe.Id = mex.Id;
+            exe.IdExemplar = mex.IdExemplar;
 
-            mex.Titel = exe.Titel;
-            mex.ISBN = exe.ISBN;
+            exe.Titel = mex.Titel;
+            exe.ISBN = mex.ISBN;
 
-            mex.Zustand = exe.Zustand;
+            exe.Zustand = mex.Zustand;
         }
 
-        return mex;
+        return exe;
     }
 }
